@@ -44,15 +44,18 @@ namespace com.tinylabproductions.TLPLib.Tween.fun_tween.serialization.manager {
     public void Update() {
       if (direction == 0) return;
       var from = time;
+      var started = justStarted;
+      // a callback may run() again: that restart is kept for the next frame
+      justStarted = false;
       time = Mathf.Clamp(time + direction * Time.deltaTime, 0, duration);
       var evt = new TweenCallback.Event(direction > 0);
-      foreach (var e in _timeline) {
+      // in the order the playing direction passes them
+      foreach (var e in _timeline.OrderBy(x => x.time * direction).ToArray()) {
         var passed = direction > 0
-          ? (e.time > from || justStarted && e.time == from) && e.time <= time
-          : (e.time < from || justStarted && e.time == from) && e.time >= time;
+          ? (e.time > from || started && e.time == from) && e.time <= time
+          : (e.time < from || started && e.time == from) && e.time >= time;
         if (passed) e.callback.callback.callback(evt);
       }
-      justStarted = false;
       if (time == (direction > 0 ? duration : 0)) direction = 0;
     }
   }
