@@ -153,6 +153,7 @@ namespace UnityEngine.Serialization {
 }
 
 namespace UnityEngine.Events {
+  /// <summary>Not marked serializable: a scene that sets none leaves the field null.</summary>
   public class UnityEvent {
     readonly List<Action> listeners = new List<Action>();
     public void AddListener(Action call) => listeners.Add(call);

@@ -14,7 +14,7 @@ namespace CodeEvents.Tests;
 
 // Rec lists spawned copies; Probe counts its events.
 public class Rec : MonoBehaviour { internal static List<GameObject> all = new(); void Awake() { if (name.EndsWith("(Clone)")) all.Add(gameObject); } }
-public class Probe : CodeEvent { internal int n; public override void onEvent() => n++; }
+
 
 public class PhysicsTests : SceneTest {
   public PhysicsTests() => Rec.all.Clear();
@@ -107,10 +107,10 @@ public class PhysicsTests : SceneTest {
     MonoBehaviour a = Engine.set(add<UnityEventOnCollisionLayer>(f), "codeEvent", E(p)), b = Engine.set(Engine.set(add<UnityEventOnCollisionLayerWithCounter>(f), "codeEvents", E(p)), "counter", 2),
       c = Engine.set(Engine.set(add<UnityEventOnTriggerEnterLayer>(f), "codeEvents", E(p)), "onlyOnce", false);
     void send(MonoBehaviour x, Collider2D o) { hb.velocity = default; x.gameObject.SendMessage(x == c ? "OnTriggerEnter2D" : "OnCollisionEnter2D", x == c ? o : new Collision2D(o)); }
-    foreach (var x in new[] { a, b, c }) { x.enabled = false; send(x, hc); x.enabled = true; } Assert.Equal(0, p.n + ue);
+    foreach (var x in new[] { a, b, c }) { x.enabled = false; send(x, hc); x.enabled = true; } Assert.Equal(0, p.count + ue);
     foreach (var (x, o, e) in new[] { (a, miss, 0), (a, hc, 1), (a, hc, 1), (b, miss, 1), (b, hc, 1), (b, hc, 2), (b, hc, 2), (c, miss, 2), (c, hc, 3), (c, hc, 4) }) {
-      var n = p.n; send(x, o);
-      Assert.Equal((e, e, e > n ? 1 : 0), (p.n, ue, hb.velocity.y));
+      var n = p.count; send(x, o);
+      Assert.Equal((e, e, e > n ? 1 : 0), (p.count, ue, hb.velocity.y));
     }
   }
 
@@ -120,14 +120,14 @@ public class PhysicsTests : SceneTest {
       .Select((ty, i) => { var p = Pr(); Engine.set(Engine.set(Engine.set(g.AddComponent(ty), "tag", "T"), "onlyOnce", i < 3), "codeEvents", E(p)); return p; }).ToArray();
     foreach (var m in new[] { "CollisionEnter", "CollisionExit", "TriggerEnter", "TriggerExit" })
       foreach (var o in new[] { uc, tc, tc }) g.SendMessage("On" + m + "2D", m[0] == 'C' ? new Collision2D(o) : o);
-    Assert.Equal(new[] { 1, 1, 1, 2, 2 }, ps.Select(p => p.n));
+    Assert.Equal(new[] { 1, 1, 1, 2, 2 }, ps.Select(p => p.count));
   }
 
   [Fact] public void WhileColliding() {
     var (s, w, e) = (Pr(), Pr(), Pr()); var g = G(); g.AddComponent<Collider2D>();
     add<UnityEventWhileColliding>(g, "layerMask", (LayerMask) 256, "durationInFrames", 2, "startCollidingCodeEvents", E(s), "whileCollidingCodeEvents", E(w), "endCollidingCodeEvents", E(e));
     G().AddComponent<Collider2D>(); var o = G(); o.layer = 8; o.AddComponent<Collider2D>(); o.transform.localScale = new Vector3(3, 1, 1);
-    void step(int n, float x, string want) { o.transform.position = new Vector3(x, 0, 0); frames(n, .02f); Assert.Equal(want, $"{s.n}{w.n}{e.n}"); }
+    void step(int n, float x, string want) { o.transform.position = new Vector3(x, 0, 0); frames(n, .02f); Assert.Equal(want, $"{s.count}{w.count}{e.count}"); }
     step(1, 5, "000"); step(2, .5f, "120"); step(2, 5, "140"); step(2, 5, "141"); step(1, 1.9f, "251");
   }
 

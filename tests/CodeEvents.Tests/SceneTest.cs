@@ -7,6 +7,12 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace CodeEvents.Tests {
+  /// <summary>A code event that counts its runs.</summary>
+  public class Probe : Assets.modules.code_events.Events.CodeEvent {
+    public int count;
+    public override void onEvent() => count++;
+  }
+
   /// <summary>Each test starts from an empty scene; what the engine logs is in log.</summary>
   public abstract class SceneTest : IDisposable {
     readonly TextWriter stdout = Console.Out;

@@ -14,7 +14,6 @@ using T = UnityEngine.AnimatorControllerParameterType;
 
 namespace CodeEvents.Tests {
   public class ViewTests : SceneTest {
-    class Probe : CodeEvent { public int n; public override void onEvent() => n++; }
 
     // As the inspector does, in edit mode.
     static IList restrict(ChangeAnimatorParameterBase c) {
@@ -89,15 +88,15 @@ namespace CodeEvents.Tests {
       var (o, i) = (add<Probe>(), add<Probe>());
       add<EventInOutOfCameraView>(r.gameObject, "outOfCameraView", new CodeEvent[] { o }, "inCameraView", new CodeEvent[] { i });
       frames(3);
-      Assert.Equal((0, 1), (o.n, i.n));
+      Assert.Equal((0, 1), (o.count, i.count));
       r.transform.position = new Vector3(20, 0, 10);
       frames(2);
-      Assert.Equal(0, o.n);
+      Assert.Equal(0, o.count);
       frames(1);
-      Assert.Equal((1, 1), (o.n, i.n));
+      Assert.Equal((1, 1), (o.count, i.count));
       r.transform.position = new Vector3(0, 0, 10);
       frames(3);
-      Assert.Equal((1, 2), (o.n, i.n));
+      Assert.Equal((1, 2), (o.count, i.count));
     }
 
     [Fact] public void InOutCameraAndNoRenderer() {
@@ -114,7 +113,7 @@ namespace CodeEvents.Tests {
       var (seen, byMainOnly) = (watch(50), watch(0));
       var none = add<EventInOutOfCameraView>();
       frames(4);
-      Assert.Equal((1, 0), (seen.n, byMainOnly.n));
+      Assert.Equal((1, 0), (seen.count, byMainOnly.count));
       Assert.Contains("Can't find any renderers", log.ToString());
       Assert.False(none);
     }
