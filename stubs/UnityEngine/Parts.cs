@@ -8,7 +8,7 @@ using System.Linq;
 namespace UnityEngine {
   public class Camera : Behaviour {
     public float orthographicSize = 5, aspect = 16f / 9, nearClipPlane = 0.3f;
-    public float farClipPlane { get; set; } = 1000;
+    public float farClipPlane = 1000;
     public static Camera current { get; internal set; }
     public static Camera main =>
       Engine.objects.Where(o => o.activeInHierarchy && o.tag == "MainCamera")
@@ -23,7 +23,7 @@ namespace UnityEngine {
   }
 
   public class Renderer : Component {
-    public bool enabled { get; set; } = true;
+    public bool enabled = true;
   }
 
   public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
@@ -64,7 +64,7 @@ namespace UnityEngine {
   /// <summary>No simulation: velocity changes only through the calls below.</summary>
   public class Rigidbody2D : Component {
     public Vector2 velocity { get; set; }
-    public RigidbodyType2D bodyType { get; set; }
+    public RigidbodyType2D bodyType;
     public float mass = 1;
 
     public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
@@ -79,7 +79,7 @@ namespace UnityEngine {
   }
 
   public class Collider : Component {
-    public bool enabled { get; set; } = true;
+    public bool enabled = true;
   }
 
   public class Collider2D : Behaviour {
