@@ -4,42 +4,67 @@ using Assets.modules.code_events.Events;
 using com.tinylabproductions.TLPLib.Tween.fun_tween.serialization.manager;
 using UnityEngine;
 using Xunit;
-using On = com.tinylabproductions.TLPLib.Tween.fun_tween.serialization.tween_callbacks.SerializedTweenCallback.InvokeOn;
-using A = com.tinylabproductions.TLPLib.Tween.fun_tween.serialization.manager.FunTweenManager.Action;
+using static com.tinylabproductions.TLPLib.Tween.fun_tween.serialization.tween_callbacks.SerializedTweenCallback;
 
-namespace CodeEvents.Tests {
-  public class TweenTests : SceneTest {
-    static FunTweenManager.Entry at(float t, On on, params CodeEvent[] evs) =>
-      new FunTweenManager.Entry { time = t, callback = add<Callback_CodeEvent>("_invokeOn", on, "_onEvent", evs) };
-    static CodeEvent say(string s) => add<LogMessage>("Message", "#" + s);
-    static FunTweenManager tl(params FunTweenManager.Entry[] es) => add<FunTweenManager>("_timeline", es);
-    static CodeEvent ctl(FunTweenManager m, A a) => add<CodeEventControlFunTween>("_manager", m, "_action", a);
-    string seen() {
-      var s = string.Concat(Regex.Matches(log.ToString(), "#(.)").Select(m => m.Groups[1].Value));
-      log.GetStringBuilder().Clear();
-      return s;
-    }
+namespace CodeEvents.Tests;
+using static FunTweenManager;
 
-    [Fact] public void ControlFunTween() {
-      var m = tl(at(0, On.Both, say("a")), at(.25f, On.Both, say("b")), at(.5f, On.Both, say("c")));
-      CodeEvent fw = ctl(m, A.PlayForwards), bw = ctl(m, A.PlayBackwards), st = ctl(m, A.Stop);
-      fw.onEvent(); frames(3); Assert.Equal("ab", seen());
-      st.onEvent(); frames(5); Assert.Equal("", seen());
-      fw.onEvent(); frames(6); Assert.Equal("abc", seen());
-      bw.onEvent(); frames(1, 1); Assert.Equal("cba", seen());
-    }
+public class TweenTests : SceneTest {
+  static Entry at(float time, InvokeOn invokeOn, params CodeEvent[] events) =>
+    new Entry { time = time, callback = add<Callback_CodeEvent>("_invokeOn", invokeOn, "_onEvent", events) };
 
-    [Fact] public void CallbackInvokeOn() {
-      var m = tl(at(0, On.Forwards, say("f")), at(0, On.Backwards, say("b")), at(0, On.Both, say("x")), at(.2f, On.Both));
-      m.run(A.PlayForwards); frames(3); Assert.Equal("fx", seen());
-      m.run(A.PlayBackwards); frames(3); Assert.Equal("bx", seen());
-    }
+  static Entry at(float time, params CodeEvent[] events) => at(time, InvokeOn.Both, events);
 
-    // a callback at the end that replays its own timeline
-    [Fact] public void Loop() {
-      var m = tl();
-      Engine.set(m, "_timeline", new[] { at(0, On.Both, say("a")), at(.2f, On.Both, say("b"), ctl(m, A.PlayForwards)) });
-      m.run(A.PlayForwards); frames(6); Assert.Equal("ababab", seen());
-    }
+  static CodeEvent logs(string letter) => add<LogMessage>("Message", "#" + letter);
+
+  static FunTweenManager timeline(params Entry[] entries) => add<FunTweenManager>("_timeline", entries);
+
+  static CodeEvent control(FunTweenManager manager, Action action) =>
+    add<CodeEventControlFunTween>("_manager", manager, "_action", action);
+
+  /// <summary>The letters logged since the last call, in order.</summary>
+  string takeLetters() {
+    var letters = string.Concat(Regex.Matches(log.ToString(), "#(.)").Select(match => match.Groups[1].Value));
+    log.GetStringBuilder().Clear();
+    return letters;
+  }
+
+  [Fact]
+  public void controlFunTweenPlaysStopsAndReverses() {
+    var manager = timeline(at(0, logs("a")), at(.25f, logs("b")), at(.5f, logs("c")));
+    var forwards = control(manager, Action.PlayForwards);
+    forwards.onEvent();
+    frames(3);
+    Assert.Equal("ab", takeLetters());
+    control(manager, Action.Stop).onEvent();
+    frames(5);
+    Assert.Empty(takeLetters());
+    forwards.onEvent();
+    frames(6);
+    Assert.Equal("abc", takeLetters());
+    control(manager, Action.PlayBackwards).onEvent();
+    frames(1, deltaTime: 1);
+    Assert.Equal("cba", takeLetters());
+  }
+
+  [Fact]
+  public void callbackRunsOnlyInItsDirection() {
+    // The empty entry at 0.2 gives the timeline its length.
+    var manager = timeline(at(0, InvokeOn.Forwards, logs("f")), at(0, InvokeOn.Backwards, logs("b")), at(0, logs("x")), at(.2f));
+    manager.run(Action.PlayForwards);
+    frames(3);
+    Assert.Equal("fx", takeLetters());
+    manager.run(Action.PlayBackwards);
+    frames(3);
+    Assert.Equal("bx", takeLetters());
+  }
+
+  [Fact]
+  public void callbackAtTheEndCanReplayItsTimeline() {
+    var manager = timeline();
+    Engine.set(manager, "_timeline", new[] { at(0, logs("a")), at(.2f, logs("b"), control(manager, Action.PlayForwards)) });
+    manager.run(Action.PlayForwards);
+    frames(6);
+    Assert.Equal("ababab", takeLetters());
   }
 }
