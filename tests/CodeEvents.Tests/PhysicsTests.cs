@@ -37,28 +37,7 @@ public class PhysicsTests : SceneTest {
 
   static string firstLetters(IEnumerable<GameObject> objects) => string.Concat(objects.Select(go => go.name[0]));
 
-  static CodeEvent[] events(params CodeEvent[] events) => events;
-
-  /// <summary>A serializable value with its fields set (name, value, ...).</summary>
-  static object serialized(Type type, params object[] fields) {
-    var value = Activator.CreateInstance(type, true);
-    for (var i = 0; i < fields.Length; i += 2) value = Engine.set(value, (string) fields[i], fields[i + 1]);
-    return value;
-  }
-
-  /// <summary>An array of T's private nested type, an element per list of fields.</summary>
-  static Array nestedArray<T>(string typeName, params object[][] elements) {
-    var type = typeof(T).GetNestedType(typeName, BindingFlags.NonPublic);
-    var array = Array.CreateInstance(type, elements.Length);
-    for (var i = 0; i < elements.Length; i++) array.SetValue(serialized(type, elements[i]), i);
-    return array;
-  }
-
   static object some<TOption>(object value) => serialized(typeof(TOption), "_isSome", true, "_value", value);
-
-  static void near(Vector2 expected, Vector2 actual, Vector2 tolerance = default) => Assert.True(
-    Math.Abs(actual.x - expected.x) <= tolerance.x + 1e-3 && Math.Abs(actual.y - expected.y) <= tolerance.y + 1e-3,
-    $"{actual} is not within {tolerance} of {expected}");
 
   [Fact]
   public void spawnFillsAreaWithScaledRotatedChildren() {
@@ -292,7 +271,7 @@ public class PhysicsTests : SceneTest {
     var spawn = add<Assets.modules.code_events.EventsGameObject.Spawn>("toSpawn", prefab("copy"), "counToSpawnFrom", 2, "counToSpawnTo", 3,
       "inCollidingObject", true, "parentCollidingObject", true, "position", objectAt(7, 7).transform);
     // Copies go into the collider's bounds, or without a collider to the position transform.
-    var cases = new[] { (colliding, new Vector2(3, 4), new Vector2(1, 2)), (new GameObject(), new Vector2(7, 7), Vector2.zero) };
+    var cases = new[] { (colliding, new Vector2(3, 4), new Vector3(1, 2, .5f)), (new GameObject(), new Vector2(7, 7), Vector3.zero) };
     foreach (var (target, center, halfSize) in cases) {
       copies.Clear();
       spawn.onEvent(target);

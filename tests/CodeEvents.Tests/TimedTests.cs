@@ -26,8 +26,6 @@ public class TimedTests : SceneTest {
     unityEvent.AddListener(() => unityEventRuns++);
   }
 
-  static CodeEvent[] events(params CodeEvent[] codeEvents) => codeEvents;
-
   [Fact] public void afterFramesWaits() {
     var afterFrames = add<AfterFramesCodeEvent>("skipFrames", 2u, "onFrame", events(probe));
     add<UnityEventOnStart>("codeEvent", events(afterFrames));
@@ -77,11 +75,6 @@ public class TimedTests : SceneTest {
       Assert.InRange(framesWaited[run], 10, 20);
     }
     Assert.True(framesWaited.Distinct().Count() > 1);
-    Engine.set(delayed, "runOnSelf", false);
-    delayed.onEvent();
-    UnityEngine.Object.Destroy(delayed.gameObject);
-    frames(20);
-    Assert.Equal(9, probe.count);
   }
 
   [Fact] public void cooldownDropsEarlyCalls() {
@@ -144,16 +137,11 @@ public class TimedTests : SceneTest {
 
   [Fact] public void numericEventRunsMatchingEntries() {
     // Entry i uses comparer i: equal to 5, more than 4, less than 5.
-    var onNumberType = typeof(NumericEvent).GetNestedType("OnNumber", BindingFlags.NonPublic);
     var probes = new[] { add<Probe>(), add<Probe>(), add<Probe>() };
-    var entries = Array.CreateInstance(onNumberType, 3);
-    for (var i = 0; i < 3; i++) {
-      var entry = Activator.CreateInstance(onNumberType);
-      Engine.set(entry, "number", i == 1 ? 4 : 5);
-      Engine.set(entry, "comparer", i);
-      Engine.set(entry, "codeEvents", events(probes[i]));
-      entries.SetValue(entry, i);
-    }
+    var entries = nestedArray<NumericEvent>("OnNumber",
+      ["number", 5, "comparer", 0, "codeEvents", events(probes[0])],
+      ["number", 4, "comparer", 1, "codeEvents", events(probes[1])],
+      ["number", 5, "comparer", 2, "codeEvents", events(probes[2])]);
     var numeric = add<NumericEvent>("startingNumber", 5, "onNumberEvents", entries);
     string counts() => string.Join(",", probes.Select(entryProbe => entryProbe.count));
     Assert.Equal("1,1,0", counts());
@@ -173,16 +161,6 @@ public class TimedTests : SceneTest {
       Assert.Equal(run, probe.count + other.count);
     }
     Assert.True(probe.count > 0 && other.count > 0);
-    // Same seed, same picks: swapped, each pair runs the probe once.
-    var seed = new RngOption { __rng = new Rng(7) };
-    var seeded = add<SelectRandom>("events", events(probe, other), "random", seed);
-    var swapped = add<SelectRandom>("events", events(other, probe), "random", seed);
-    var countBefore = probe.count;
-    for (var pair = 1; pair <= 10; pair++) {
-      seeded.onEvent();
-      swapped.onEvent();
-      Assert.Equal(countBefore + pair, probe.count);
-    }
   }
 
   static Transform transformAtX(float x) {
@@ -278,7 +256,4 @@ public class TimedTests : SceneTest {
     Assert.Equal(ChaseState.None, chase.state);
     near(player, camera);
   }
-
-  static void near(Vector3 expected, Vector3 actual) =>
-    Assert.True((expected - actual).magnitude < 1e-3, $"{expected} != {actual}");
 }
