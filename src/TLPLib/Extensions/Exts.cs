@@ -24,7 +24,7 @@ namespace com.tinylabproductions.TLPLib.Extensions {
   public static class FieldInfoExts {
     /// <summary>Public or [SerializeField], and not static, readonly or [NonSerialized].</summary>
     public static bool isSerializable(this FieldInfo field) =>
-      (field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsStatic && !field.IsInitOnly && !field.IsNotSerialized;
+      (field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsStatic && !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute));
   }
 
   public static class ComponentExts {}
