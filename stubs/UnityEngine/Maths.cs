@@ -93,6 +93,10 @@ namespace UnityEngine {
         var ex = Math.Asin(Math.Max(-1, Math.Min(1, -m12)));
         var ey = Math.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
         var ez = Math.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
+        if (Math.Abs(m12) > 0.9999f) { // gimbal lock: all of the turn about y
+          ey = Math.Atan2(-m12 * 2 * (x * y - w * z), 1 - 2 * (y * y + z * z));
+          ez = 0;
+        }
         float deg(double r) => (float) ((r * Mathf.Rad2Deg + 360) % 360);
         return new Vector3(deg(ex), deg(ey), deg(ez));
       }
