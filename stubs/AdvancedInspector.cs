@@ -4,8 +4,8 @@ using System;
 using UnityEngine;
 
 namespace AdvancedInspector {
-  public enum HelpType { None, Info, Warning, Error }
-  public enum TextFieldType { Standard, Tag }
+  public enum HelpType { Info }
+  public enum TextFieldType { Tag }
 
   public sealed class CreateDerived : Attribute {}
   public sealed class ReadOnly : Attribute {}

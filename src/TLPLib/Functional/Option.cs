@@ -16,7 +16,6 @@ namespace com.tinylabproductions.TLPLib.Functional {
     }
 
     public bool isNone => !isSome;
-    public A __unsafeGetValue => value;
 
     public bool valueOut(out A a) {
       a = value;
@@ -33,8 +32,6 @@ namespace com.tinylabproductions.TLPLib.Functional {
     }
 
     IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-
-    public override string ToString() => isSome ? $"Some({value})" : "None";
   }
 
   public struct Either<A, B> {
