@@ -61,7 +61,7 @@ namespace Assets.modules.code_events.Triggers {
 
     void bjs() {
       codeEvent.invoke();
-      unityEvent.Invoke();
+      unityEvent?.Invoke();
     }
   }
 }

@@ -37,24 +37,27 @@ namespace UnityEngine {
       return m <= maxDistanceDelta || m == 0 ? target : current + d / m * maxDistanceDelta;
     }
 
-    /// <summary>The critically damped spring.</summary>
+    /// <summary>
+    /// A critically damped spring of angular frequency w = 2 / smoothTime, solved exactly over deltaTime:
+    /// an offset d with velocity v becomes (d + (v + w d) t) e^(-wt), its velocity (v - w (v + w d) t) e^(-wt).
+    /// The offset it pulls in is capped at maxSpeed * smoothTime, and it never passes the target.
+    /// </summary>
     public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime) {
       smoothTime = Math.Max(0.0001f, smoothTime);
-      var omega = 2 / smoothTime;
-      var x = omega * deltaTime;
-      var exp = 1 / (1 + x + 0.48f * x * x + 0.235f * x * x * x);
-      var change = current - target;
-      var maxChange = maxSpeed * smoothTime;
-      if (change.sqrMagnitude > maxChange * maxChange) change = change / change.magnitude * maxChange;
-      var goal = current - change;
-      var temp = (currentVelocity + change * omega) * deltaTime;
-      currentVelocity = (currentVelocity - temp * omega) * exp;
-      var output = goal + (change + temp) * exp;
-      if (Dot(target - current, output - target) > 0) {
-        output = target;
+      var w = 2 / smoothTime;
+      var offset = current - target;
+      var cap = maxSpeed * smoothTime;
+      if (offset.magnitude > cap) offset = offset / offset.magnitude * cap;
+      var decay = (float) Math.Exp(-w * deltaTime);
+      var pull = (currentVelocity + offset * w) * deltaTime;
+      var next = current - offset + (offset + pull) * decay;
+      currentVelocity = (currentVelocity - pull * w) * decay;
+      // Past the target when the new offset points the other way from the old one.
+      if (Dot(next - target, current - target) < 0) {
         currentVelocity = zero;
+        return target;
       }
-      return output;
+      return next;
     }
 
     public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
@@ -115,8 +118,6 @@ namespace UnityEngine {
     public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
     public Vector3 min => center - size / 2;
     public Vector3 max => center + size / 2;
-    public bool Intersects(Bounds o) =>
-      min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y && min.z <= o.max.z && max.z >= o.min.z;
   }
 
   public struct LayerMask {

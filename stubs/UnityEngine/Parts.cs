@@ -38,8 +38,9 @@ namespace UnityEngine {
 
   public class Animator : Behaviour {
     readonly Dictionary<string, float> values = new Dictionary<string, float>();
-    /// <summary>The controller's parameters, handed in by the host.</summary>
-    public AnimatorControllerParameter[] parameters { get; set; } = new AnimatorControllerParameter[0];
+    AnimatorControllerParameter[] _parameters = new AnimatorControllerParameter[0];
+    /// <summary>The controller's parameters, handed in by the host; the values start at their defaults.</summary>
+    public AnimatorControllerParameter[] parameters { get => _parameters; set { _parameters = value; Rebind(); } }
 
     public void SetBool(string name, bool value) => values[name] = value ? 1 : 0;
     public bool GetBool(string name) => GetFloat(name) != 0;
@@ -61,20 +62,26 @@ namespace UnityEngine {
   public enum RigidbodyType2D { Dynamic, Kinematic, Static }
   public enum ForceMode2D { Force, Impulse }
 
-  /// <summary>No simulation: velocity changes only through the calls below.</summary>
+  /// <summary>No simulation: velocity changes only through the calls below; a Static body's stays zero.</summary>
   public class Rigidbody2D : Component {
-    public Vector2 velocity { get; set; }
+    Vector2 _velocity;
+    public Vector2 velocity {
+      get => bodyType == RigidbodyType2D.Static ? Vector2.zero : _velocity;
+      set { if (bodyType != RigidbodyType2D.Static) _velocity = value; }
+    }
     public RigidbodyType2D bodyType;
     public float mass = 1;
 
-    public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-      velocity += force * ((mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1) / mass);
+    /// <summary>Forces move only Dynamic bodies.</summary>
+    public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) {
+      if (bodyType == RigidbodyType2D.Dynamic) velocity += force * ((mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1) / mass);
+    }
 
     public bool IsTouchingLayers(int layerMask = -1) {
       var own = gameObject.components.OfType<Collider2D>().Where(c => c.enabled).ToArray();
       return Engine.objects.Where(o => o != gameObject && o.activeInHierarchy && (1 << o.layer & layerMask) != 0)
         .SelectMany(o => o.components.OfType<Collider2D>())
-        .Any(c => c.enabled && own.Any(m => m.bounds.Intersects(c.bounds)));
+        .Any(c => c.enabled && own.Any(m => m.overlaps(c)));
     }
   }
 
@@ -83,8 +90,14 @@ namespace UnityEngine {
   }
 
   public class Collider2D : Behaviour {
-    /// <summary>A unit box at the transform, scaled by its lossy scale.</summary>
-    public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
+    /// <summary>A unit box at the transform, its x and y sizes from the lossy scale, with no depth (2D).</summary>
+    public Bounds bounds => new Bounds(transform.position, new Vector3(transform.lossyScale.x, transform.lossyScale.y, 0));
+
+    /// <summary>Two 2D colliders touch when they overlap in x and y, whatever their z.</summary>
+    internal bool overlaps(Collider2D o) {
+      Bounds a = bounds, b = o.bounds;
+      return a.min.x <= b.max.x && a.max.x >= b.min.x && a.min.y <= b.max.y && a.max.y >= b.min.y;
+    }
   }
 
   /// <summary>Made by the host from the other collider.</summary>
@@ -97,8 +110,12 @@ namespace UnityEngine {
   public class ParticleSystem : Component {
     public bool isPlaying { get; private set; }
     float gravityModifierMultiplier;
-    public void Play() => isPlaying = true;
-    public void Stop() => isPlaying = false;
+    /// <summary>Play and Stop act on the child systems too.</summary>
+    public void Play() => setPlaying(true);
+    public void Stop() => setPlaying(false);
+    void setPlaying(bool playing) {
+      foreach (var s in transform.selfAndChildren().SelectMany(o => o.components.OfType<ParticleSystem>())) s.isPlaying = playing;
+    }
     public MainModule main => new MainModule(this);
 
     public struct MainModule {

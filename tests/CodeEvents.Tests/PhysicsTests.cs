@@ -109,9 +109,12 @@ public class PhysicsTests : SceneTest {
   [Fact]
   public void bodyTypeEventsSetBodyType() {
     var bodies = new[] { add<Rigidbody2D>(), add<Rigidbody2D>(), add<Rigidbody2D>() };
-    add<CodeEventBodyType>("body", bodies[0], "type", RigidbodyType2D.Kinematic).onEvent();
-    add<CodeEventBodyTypeMultiple>("bodies", bodies[1..], "type", RigidbodyType2D.Static).onEvent();
-    Assert.Equal(new[] { RigidbodyType2D.Kinematic, RigidbodyType2D.Static, RigidbodyType2D.Static }, bodies.Select(body => body.bodyType));
+    add<CodeEventBodyType>("body", bodies[0], "type", RigidbodyType2D.Static).onEvent();
+    add<CodeEventBodyTypeMultiple>("bodies", bodies[1..2], "type", RigidbodyType2D.Kinematic).onEvent();
+    bodies[0].velocity = new Vector2(1, 0);
+    add<RandomForceMultiple>("from", new Vector2(1, 0), "to", new Vector2(1, 0), "forceToApply", bodies).onEvent();
+    // Forces move only the Dynamic body; a Static one keeps no velocity.
+    Assert.Equal(new[] { 0, 0, .02f }, bodies.Select(body => body.velocity.x));
   }
 
   [Fact]
@@ -235,7 +238,7 @@ public class PhysicsTests : SceneTest {
 
     // Touching when x < 2.
     void step(int fixedSteps, float x, string expectedCounts) {
-      other.transform.position = new Vector3(x, 0, 0);
+      other.transform.position = new Vector3(x, 0, 3); // z does not count in 2D.
       frames(fixedSteps, .02f);
       Assert.Equal(expectedCounts, $"{start.count}{during.count}{end.count}");
     }
@@ -271,7 +274,7 @@ public class PhysicsTests : SceneTest {
     var spawn = add<Assets.modules.code_events.EventsGameObject.Spawn>("toSpawn", prefab("copy"), "counToSpawnFrom", 2, "counToSpawnTo", 3,
       "inCollidingObject", true, "parentCollidingObject", true, "position", objectAt(7, 7).transform);
     // Copies go into the collider's bounds, or without a collider to the position transform.
-    var cases = new[] { (colliding, new Vector2(3, 4), new Vector3(1, 2, .5f)), (new GameObject(), new Vector2(7, 7), Vector3.zero) };
+    var cases = new[] { (colliding, new Vector2(3, 4), new Vector3(1, 2, 0)), (new GameObject(), new Vector2(7, 7), Vector3.zero) };
     foreach (var (target, center, halfSize) in cases) {
       copies.Clear();
       spawn.onEvent(target);

@@ -114,23 +114,23 @@ public class TimedTests : SceneTest {
   }
 
   [Fact] public void repeatedlyRunsEachInterval() {
-    var repeatedly = add<UnityEventRepeatedly>("codeEvent", events(probe), "unityEvent", unityEvent,
-      "intervals", new[] { .2f, .5f }, "invokeBeforeDelay", true);
+    var repeatedly = add<UnityEventRepeatedly>("codeEvent", events(probe), "intervals", new[] { .2f, .5f }, "invokeBeforeDelay", true);
+    // No UnityEvent: only the code event runs.
     repeatedly.start();
-    Assert.Equal(1, unityEventRuns);
+    Assert.Equal(1, probe.count);
     // Runs at 0.2, 0.7 and 0.9 s: the intervals loop.
     foreach (var (frameCount, expectedRuns) in new[] { (2, 2), (4, 2), (1, 3), (2, 4) }) {
       frames(frameCount);
-      Assert.Equal(expectedRuns, unityEventRuns);
+      Assert.Equal(expectedRuns, probe.count);
     }
     repeatedly.stop();
     frames(20);
-    Assert.Equal((4, 4), (unityEventRuns, probe.count));
+    Assert.Equal(4, probe.count);
     Engine.set(repeatedly, "loop", false);
     Engine.set(repeatedly, "invokeBeforeDelay", false);
     repeatedly.start();
     frames(20);
-    Assert.Equal(6, unityEventRuns);
+    Assert.Equal(6, probe.count);
     add<UnityEventRepeatedly>("intervals", new float[0]).start();
     Assert.Contains("Error: cachedIntervals must contain at least one element", log.ToString());
   }

@@ -25,8 +25,8 @@ public class ViewTests : SceneTest {
 
   [Fact] public void Animator() {
     var a = add<Animator>();
-    AnimatorControllerParameter p(string n, T t) => new AnimatorControllerParameter { name = n, type = t };
-    a.parameters = new[] { p("b", T.Bool), p("f", T.Float), p("i", T.Int), p("g", T.Float), p("t", T.Trigger) };
+    AnimatorControllerParameter p(string n, T t, float d = 0) => new AnimatorControllerParameter { name = n, type = t, defaultFloat = d, defaultInt = (int) d };
+    a.parameters = new[] { p("b", T.Bool), p("f", T.Float, 1.5f), p("i", T.Int, 2), p("g", T.Float), p("t", T.Trigger) };
     C ev<C>(string n, params object[] f) where C : ChangeAnimatorParameterBase {
       var c = add<C>(a.gameObject, new object[] { "animator", a, "parameterName", n }.Concat(f).ToArray());
       c.onEvent();
@@ -34,24 +34,26 @@ public class ViewTests : SceneTest {
     }
     ev<ChangeAnimatorBoolParameter>("b", "value", true);
     ev<ChangeAnimatorTriggerParameter>("t");
-    ev<ChangeAnimatorFloatParameter>("f", "value", 1.5f);
+    // From the defaults 1.5 and 2.
     ev<ChangeAnimatorFloatParameter>("f", "value", 0.5f, "isRelative", true);
-    ev<ChangeAnimatorIntParameter>("i", "value", 3);
-    ev<ChangeAnimatorIntParameter>("i", "value", 2, "isRelative", true).onEvent();
+    ev<ChangeAnimatorIntParameter>("i", "value", -3, "isRelative", true);
     Assert.True(a.GetBool("b") && a.GetBool("t"));
     Assert.Equal(2f, a.GetFloat("f"), 3);
-    Assert.Equal(7, a.GetInteger("i"));
+    Assert.Equal(-1, a.GetInteger("i"));
+    ev<ChangeAnimatorFloatParameter>("f", "value", 3f);
     Assert.Equal(new[] { "f", "g" }, restrict(ev<ChangeAnimatorFloatParameter>("g")).Cast<string>());
-    Assert.Equal(0, a.GetFloat("f"), 3); // rebound
+    Assert.Equal(1.5f, a.GetFloat("f"), 3); // rebound
     Assert.Empty(restrict(add<ChangeAnimatorIntParameter>()));
   }
 
   [Fact] public void Particles() {
     var ps = add<ParticleSystem>();
+    var child = add<ParticleSystem>();
+    child.transform.parent = ps.transform;
     add<ParticleSystemStartStop>("ParticleSystem", ps, "ShouldStart", true).onEvent();
-    Assert.True(ps.isPlaying);
+    Assert.True(ps.isPlaying && child.isPlaying);
     add<ParticleSystemStartStop>("ParticleSystem", ps).onEvent();
-    Assert.False(ps.isPlaying);
+    Assert.False(ps.isPlaying || child.isPlaying);
     add<CodeEventParticlesGravityModifier>("target", ps, "value", 0.5f).onEvent();
     Assert.Equal(0.5f, ps.main.gravityModifierMultiplier, 3);
   }
