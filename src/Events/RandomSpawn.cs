@@ -23,9 +23,9 @@ namespace Assets.modules.code_events.Events
         public override void onEvent() {
             // Spawns a random subset of the prefabs, each with its own count.
             foreach(var go in toSpawn.random()) {
-                // Integer Random.Range excludes the upper bound, so from 1 to 1 gives 0 and from 1
-                // to 3 gives 1 or 2.
-                int countToSpawn = Random.Range(counToSpawnFrom, counToSpawnTo);
+                // Integer Random.Range excludes its upper bound, hence the + 1: from 1 to 3 gives 1,
+                // 2 or 3.
+                int countToSpawn = Random.Range(counToSpawnFrom, counToSpawnTo + 1);
                 for(int i=0; i<countToSpawn; i++) {
                     // Read inside the loop, so all copies of one pass land on the same point.
                     Vector3       pos    = position ? position.position : gameObject.transform.position;

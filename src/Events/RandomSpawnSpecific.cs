@@ -26,8 +26,8 @@ namespace Assets.modules.code_events.Events
         public override void onEvent() {
             foreach (var o in objects.random()) {
                 foreach (var go in o.toSpawn.random()) {
-                    // Upper bound is exclusive; equal from and to gives zero copies.
-                    int countToSpawn = Random.Range(o.counToSpawnFrom, o.counToSpawnTo);
+                    // Both bounds are included; equal from and to gives exactly that count.
+                    int countToSpawn = Random.Range(o.counToSpawnFrom, o.counToSpawnTo + 1);
                     // Every copy of this prefab lands on the same point.
                     Vector3       pos    = o.position ? o.position.position : gameObject.transform.position;
                     for (int i = 0; i < countToSpawn; i++) {

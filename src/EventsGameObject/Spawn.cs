@@ -30,9 +30,9 @@ namespace Assets.modules.code_events.EventsGameObject {
     private Transform position;
 
     public override void onEvent(GameObject obj) {
-      // Random.Range with ints excludes the upper bound, so from 1 to 3 yields 1 or 2 and equal
-      // bounds yield exactly that count.
-      var count = Random.Range(counToSpawnFrom, counToSpawnTo);
+      // Random.Range with ints excludes the upper bound, hence the + 1: from 1 to 3 yields 1, 2
+      // or 3 and equal bounds yield exactly that count.
+      var count = Random.Range(counToSpawnFrom, counToSpawnTo + 1);
       for (var i = 0; i < count; i++) {
         var spawnedObject = Instantiate(toSpawn, targetPosition(obj), Quaternion.identity);
         if (inObject) spawnedObject.transform.parent = gameObject.transform;

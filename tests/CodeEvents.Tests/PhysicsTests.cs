@@ -64,18 +64,17 @@ public class PhysicsTests : SceneTest {
   public void randomSpawnsPickOnePrefab() {
     var randomSpawn = add<RandomSpawn>("toSpawn", new[] { prefab("x"), prefab("y") }, "counToSpawnFrom", 2, "counToSpawnTo", 3);
     var randomSpawnSpecific = add<RandomSpawnSpecific>("objects", nestedArray<RandomSpawnSpecific>("SpecifiedObject",
-      ["toSpawn", new[] { prefab("z") }, "counToSpawnFrom", 1, "counToSpawnTo", 2],
+      ["toSpawn", new[] { prefab("z") }, "counToSpawnFrom", 1, "counToSpawnTo", 1],
       ["toSpawn", new[] { prefab("w") }, "counToSpawnFrom", 3, "counToSpawnTo", 4]));
     var outcomes = new HashSet<string>();
-    for (var i = 0; i < 30; i++) {
+    for (var i = 0; i < 60; i++) {
       foreach (var spawn in new CodeEvent[] { randomSpawn, randomSpawnSpecific }) {
         spawn.onEvent();
         outcomes.Add(firstLetters(copies));
         copies.Clear();
       }
     }
-    // The upper count is excluded.
-    Assert.Equal(new[] { "www", "xx", "yy", "z" }, outcomes.Order());
+    Assert.Equal(new[] { "www", "wwww", "xx", "xxx", "yy", "yyy", "z" }, outcomes.Order());
   }
 
   [Fact]
@@ -273,14 +272,16 @@ public class PhysicsTests : SceneTest {
     colliding.transform.localScale = new Vector3(2, 4, 1);
     var spawn = add<Assets.modules.code_events.EventsGameObject.Spawn>("toSpawn", prefab("copy"), "counToSpawnFrom", 2, "counToSpawnTo", 3,
       "inCollidingObject", true, "parentCollidingObject", true, "position", objectAt(7, 7).transform);
-    // Copies go into the collider's bounds, or without a collider to the position transform.
+    // Copies go into the collider's bounds, or without one to the position transform.
     var cases = new[] { (colliding, new Vector2(3, 4), new Vector3(1, 2, 0)), (new GameObject(), new Vector2(7, 7), Vector3.zero) };
-    foreach (var (target, center, halfSize) in cases) {
+    HashSet<int> counts = [];
+    for (var i = 0; i < 20; i++) foreach (var (target, center, halfSize) in cases) {
       copies.Clear();
       spawn.onEvent(target);
-      Assert.Equal(2, copies.Count);
+      counts.Add(copies.Count);
       Assert.All(copies, copy => Assert.Same(target.transform, copy.transform.parent));
       Assert.All(copies, copy => near(center, copy.transform.position, halfSize));
     }
+    Assert.Equal([2, 3], counts.Order());
   }
 }

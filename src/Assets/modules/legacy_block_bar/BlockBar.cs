@@ -76,9 +76,9 @@ namespace Assets.modules.legacy_block_bar {
 
       for (var index = 0; index < blockList.Count; index++) {
         // The last touched block gets the fraction, e.g. 2.3 gives 0.3; the epsilon makes whole
-        // numbers give 1 instead of 0, e.g. 3 gives 3 - 2 = 1.
+        // numbers give 1 instead of 0, e.g. 3 gives 3 - 2 = 1. A clamped bar's last block is full.
         blockList[index].value = index == activeActionsI - 1 
-          ? activeActions - Mathf.Floor(activeActions - 0.00001f) 
+          ? (activeActions > activeActionsI ? 1 : activeActions - Mathf.Floor(activeActions - 0.00001f)) 
           : activeOnlyLast 
             ? 0 
             : index < activeActionsI 
