@@ -9,7 +9,7 @@ namespace Assets.modules.code_events.Events
         [AdvancedInspector.Help(AdvancedInspector.HelpType.Info, "If not set, will use this game object Rigidbody2D to apply force.")]
         Rigidbody2D forceToApply;
 
-        protected override void applyFore()
+        protected override void applyForce()
         {
             // An assigned body takes precedence over the one on this object.
             if (forceToApply) forceToApply.AddForce(randomForceToBody());

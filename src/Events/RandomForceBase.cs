@@ -6,10 +6,10 @@ namespace Assets.modules.code_events.Events {
     abstract class RandomForceBase : CodeEvent {
         [SerializeField] Vector2 from, to;
 
-        protected abstract void applyFore();
+        protected abstract void applyForce();
 
         public override void onEvent() {
-            applyFore();
+            applyForce();
         }
 
         protected Vector2 randomForceToBody() {

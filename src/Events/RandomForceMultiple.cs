@@ -8,7 +8,7 @@ namespace Assets.modules.code_events.Events
     {
         [NotNull] [SerializeField] Rigidbody2D[] forceToApply;
 
-        protected override void applyFore()
+        protected override void applyForce()
         {
             // Each body gets its own random force, not one shared value.
             foreach (var body in forceToApply)

@@ -44,13 +44,13 @@ namespace Assets.modules.code_events.Triggers {
 
     IEnumerator run() {
       // Fires immediately in addition to after each interval.
-      if (invokeBeforeDelay) bjs();
+      if (invokeBeforeDelay) invokeEvents();
 
       var index = 0;
       while (true) {
         yield return cachedIntervals[index];
         index++;
-        bjs();
+        invokeEvents();
         // Wraps to the first interval; without loop it ends after one pass.
         if (index >= cachedIntervals.Length) {
           index = 0;
@@ -59,7 +59,7 @@ namespace Assets.modules.code_events.Triggers {
       }
     }
 
-    void bjs() {
+    void invokeEvents() {
       codeEvent.invoke();
       unityEvent?.Invoke();
     }
