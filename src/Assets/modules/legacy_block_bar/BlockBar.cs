@@ -141,17 +141,17 @@ namespace Assets.modules.legacy_block_bar {
       }
     }
 
-    public void withEachElement<T>(System.Act<T> f) where T : BlockBarElement {
+    public void withEachElement<T>(System.Action<T> f) where T : BlockBarElement {
       foreach (var block in blockList) {
         foreach (var e in F.opt(block as T)) f(e);
       }
     }
 
-    public void withIndElement<T>(int ind, System.Act<T> f) where T : BlockBarElement {
+    public void withIndElement<T>(int ind, System.Action<T> f) where T : BlockBarElement {
       foreach (var e in F.opt(blockList[ind] as T)) f(e);
     }
 
-    public void withEachIndAndElement<T>(System.Act<int, T> f) where T : BlockBarElement {
+    public void withEachIndAndElement<T>(System.Action<int, T> f) where T : BlockBarElement {
       for (var index = 0; index < blockList.Count; index++) {
         var block = blockList[index];
         foreach (var e in F.opt(block as T)) f(index, e);
