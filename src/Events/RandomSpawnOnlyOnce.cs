@@ -44,8 +44,7 @@ namespace Assets.modules.code_events.Events
         void spawn(SpawnInfo sObj) {
             // The shuffle repeats, so MoveNext is expected to always give a next item.
             randomized.MoveNext();
-            var              toSpawn = randomized.Current;
-            GameObject       spawnedGO  = Instantiate(toSpawn, sObj.position.position, Quaternion.identity);
+            var spawnedGO = Instantiate(randomized.Current, sObj.position.position, Quaternion.identity);
             if (sObj.inObject)
                 spawnedGO.transform.parent = transform;
             if(sObj.scaleObject)
